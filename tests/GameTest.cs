@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh engine, network and PlayerPrefs, loads the start's scenes and
+/// fails on any exception the engine logs.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly List<string> exceptions = new List<string>();
+
+    protected GameTest()
+    {
+        Host.Start(1);
+        PlayerPrefs.DeleteAll();
+        GameInfo.gGameMode = GameInfo.GameMode.classicOfflineMode;
+        GameInfo.gBetMode = GameInfo.BetMode.classicMode;
+        GameInfo.gBetAmount = 100;
+        GameInfo.OfflinePlayers = 2;
+        GameInfo.isAgainstBot = false;
+        GameInfo.MyPlayerID = 0;
+        Application.logMessageReceived += Catch;
+    }
+
+    void Catch(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception) exceptions.Add(condition + "\n" + stackTrace);
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Catch;
+        Assert.Empty(exceptions);
+    }
+
+    protected static GameManager GM => GameManager.Instance;
+
+    protected static void Load(string scene)
+    {
+        Application.LoadLevel(scene);
+        Host.Wait(0.1f);
+    }
+
+    protected static int[] Squares(int seat) => GM.players[seat].currentPosOfUnit;
+}
