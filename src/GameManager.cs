@@ -993,7 +993,7 @@ public class GameManager : MonoBehaviour {
 
 		}
 
-		if(GameInfo.isAgainstBot){
+		else if(GameInfo.isAgainstBot){
 			if(MyPlayerID == 0)
 				GameOverManager.WinnerName = players[0].name;
 			else 

@@ -46,4 +46,30 @@ public abstract class GameTest : IDisposable
     }
 
     protected static int[] Squares(int seat) => GM.players[seat].currentPosOfUnit;
+
+    /// <summary>Rolls the turn holder's numbers as the dice would, then lets the moves play.</summary>
+    protected static void Roll(params int[] numbers)
+    {
+        foreach (int n in numbers) GM.FinishedRollDice(n);
+        Host.Wait(1f);
+    }
+
+    protected static void Tap(string objectName, string method = "OnMouseDown", params string[] args)
+    {
+        Assert.Null(Host.Click(objectName, method, args));
+        Host.Wait(1f);
+    }
+
+    /// <summary>Sets a token on a catchable square of its path, as if it had walked there.</summary>
+    protected static void Place(int seat, int uid, int square)
+    {
+        UnitCS unit = GM.players[seat].units[uid];
+        GM.UpdateUnitFromArray(unit.gameObject, true);
+        Squares(seat)[uid] = square;
+        unit.inBase = false;
+        unit.bCanBeCatched = true;
+        unit.bEnteringHome = square >= 52;
+        unit.Finished = square == 57;
+        GM.UpdateUnitFromArray(unit.gameObject, false);
+    }
 }
