@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour {
 		// Every mode except classic offline charges the bet at the start, through UpdateCoins. The
 		// win payout in GameOverManager assumes the stake was already taken.
 		if(GameInfo.gGameMode != GameInfo.GameMode.classicOfflineMode){
-			GameInfo.UpdateCoins (GameInfo.gBetAmount);
+			GameInfo.UpdateCoins (-GameInfo.gBetAmount);
 		}
 	}
 
@@ -656,7 +656,7 @@ public class GameManager : MonoBehaviour {
 	public void OnClickDice()
 	{
 		// Guards against a second roll while a roll is running or units are moving.
-		if( status != Status.MyTurn)
+		if( status != Status.MyTurn || GameInfo.movingUnit)
 			return;
 
 		// start rolling
@@ -824,8 +824,8 @@ public class GameManager : MonoBehaviour {
 	{
 		// remove one key in rollednumber array
 		int pid = 0;
-		// Outside classic offline, the local seat is assumed to be 0.
-		if (GameInfo.gGameMode == GameInfo.GameMode.classicOfflineMode) {
+		// Online, the local seat is 0; offline and bot games move the turn holder's seat.
+		if (GameInfo.gGameMode == GameInfo.GameMode.classicOfflineMode || GameInfo.isAgainstBot) {
 			pid = MyPlayerID;
 		}
 		// Removes only the first slot equal to the steps used. Two equal rolls leave the second in

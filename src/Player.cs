@@ -236,6 +236,7 @@ public class Player : MonoBehaviour {
         flashedUnitIDList.Clear();
         flashedUnitEnteringHomeList.Clear();
 		if (!GameInfo.movingUnit) {
+			for (int j = 0; j < stepssize && !CanMoveUnit(uID, number); j++) number = steps[j];
 			GameManager.Instance.TouchedMultiDice(uID, number);	
 
 		}
@@ -243,6 +244,8 @@ public class Player : MonoBehaviour {
 
 	// Available steps
 	public void ActionMove(int[] _steps, int _stepSize) {
+		flashedUnitIDList.Clear();
+		flashedUnitEnteringHomeList.Clear();
 		// 1. set steps
 		stepssize = _stepSize;
 		for (int i=0; i<_stepSize; i++) {
@@ -535,7 +538,9 @@ public class Player : MonoBehaviour {
 	}
 
 	public void TurnOffFlashing() {
+		flashedUnitIDList.Clear();
 		for (int i = 0; i < units.Length; ++i) {
+			units[i].DisableMessage();
 			HighlightableObject ho = units[i].GetComponentInChildren<HighlightableObject>();
 			if (ho != null) {
 				ho.FlashingOff();
@@ -562,7 +567,7 @@ public class Player : MonoBehaviour {
 
 		for (int i=1; i<=step; i++) {
 			if (enteringHome) {
-				if (debugnum == 51) {
+				if (debugnum == 51 || debugnum == 52) {
 					debugnum = 52;
 					units [uid].bEnteringHome = true;
 				}

@@ -13,6 +13,8 @@ public class PlayerUI : MonoBehaviour {
 	public Text Rolls;
 	public Text Emodi;
 
+	bool rolling;
+
 	public void SetPlayerName (string name) {
 		PlayerName.text = name;
 	}
@@ -25,18 +27,23 @@ public class PlayerUI : MonoBehaviour {
 		Photo.sprite = sp;
 	}
 
-	// turns the dice for a moment, then hands the rolled number to GameManager
+	// turns the dice for a moment, then hands the rolled number to GameManager; a tap while it
+	// turns is ignored
 	public void Roll () {
-		StartCoroutine (ieRoll ());
+		if (!rolling) {
+			StartCoroutine (ieRoll ());
+		}
 	}
 
 	IEnumerator ieRoll () {
+		rolling = true;
 		for (int i = 0; i < 3; i++) {
 			Dice.sprite = GameManager.Instance.DiceSprites [i];
 			yield return new WaitForSeconds (0.1f);
 		}
 		int num = Random.Range (1, 7);
 		Dice.sprite = GameManager.Instance.DiceSprites [num - 1];
+		rolling = false;
 		GameManager.Instance.FinishedRollDice (num);
 	}
 

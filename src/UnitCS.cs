@@ -54,6 +54,10 @@ public class UnitCS : MonoBehaviour {
 			squarePosition = square.position;
 			transform.position = squarePosition;
 		}
+		// a joint partner walks beside the lead and arrives in the same frame
+		if (!jointslave) {
+			yield return null;
+		}
 		GameInfo.movingUnit = false;
 
 		player.UpdateUnitInfo (uID, path.Length);
@@ -61,7 +65,10 @@ public class UnitCS : MonoBehaviour {
 		Finished = pos >= 57;
 		// safe: base, the home run, the start squares 0, 13, 26, 39 and the stars 8, 21, 34, 47
 		bCanBeCatched = pos < 52 && pos % 13 != 0 && pos % 13 != 8;
-		gm.UpdateUnitFromArray (gameObject, false);
+		// home is off the board: tokens there neither pair up nor block
+		if (!Finished) {
+			gm.UpdateUnitFromArray (gameObject, false);
+		}
 		gm.UpdateBoard (gameObject);
 
 		if (ownMove && !jointslave) {
@@ -109,17 +116,21 @@ public class UnitCS : MonoBehaviour {
 
 	// a tap on one of the steps in the bubble
 	public void OnClickStep (int step) {
-		if (Message.enabled && step > 0 && System.Array.IndexOf (offeredSteps, step) >= 0) {
+		if (Clickable () && Message.enabled && step > 0 && System.Array.IndexOf (offeredSteps, step) >= 0) {
 			GameManager.Instance.TouchedMultiDice (uID, step);
 		}
 	}
 
 	void OnMouseDown () {
-		GameManager gm = GameManager.Instance;
-		// only a token this roll offers to the turn holder, while a move is awaited
-		if (player.PlayerID == gm.MyPlayerID && gm.status == GameManager.Status.WaitingMultiDice
-			&& !GameInfo.movingUnit && player.flashedUnitIDList.Contains (uID)) {
-			gm.SelectedUnit (uID);
+		if (Clickable ()) {
+			GameManager.Instance.SelectedUnit (uID);
 		}
+	}
+
+	// only a token this roll offers to the turn holder, while a move is awaited and none walks
+	bool Clickable () {
+		GameManager gm = GameManager.Instance;
+		return player.PlayerID == gm.MyPlayerID && gm.status == GameManager.Status.WaitingMultiDice
+			&& !GameInfo.movingUnit && player.flashedUnitIDList.Contains (uID);
 	}
 }
