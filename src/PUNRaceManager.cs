@@ -185,14 +185,14 @@ public class PUNRaceManager : Photon.PunBehaviour
                 Debug.Log("creator: " + GameInfo.roomCreatorPlayerId);
                 for (int i = 0; i < 4; i++)
                 {
-                    PosPlayer[i] = (GameInfo.MyPlayerID + i) % 4;
+                    PosPlayer[i] = (i - GameInfo.MyPlayerID + 4) % 4;
                 }
             }
             else
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    PosPlayer[i] = (GameInfo.MyPlayerID + i) % 4;
+                    PosPlayer[i] = (i - GameInfo.MyPlayerID + 4) % 4;
                 }
             }
         }

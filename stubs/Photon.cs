@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN and its server: an in-memory server in this process. Callbacks are queued
 // and delivered by name on the next frame to every running script; an RPC to All runs at once on
-// the view's object, one to Others goes to the server, which keeps it in PhotonServer.Sent.
+// the view's object; in a room, every RPC also goes to the server, which keeps it in PhotonServer.Sent.
 // PhotonServer plays the other clients for the host and the tests.
 using System;
 using System.Collections.Generic;
@@ -106,10 +106,7 @@ public class PhotonView : Photon.MonoBehaviour
                     Engine.Send(b, methodName, parameters);
             }
         }
-        else if (PhotonNetwork.room != null)
-        {
-            PhotonServer.Sent.Add(methodName + "(" + string.Join(", ", parameters) + ")");
-        }
+        if (PhotonNetwork.room != null) PhotonServer.Sent.Add(methodName + "(" + string.Join(", ", parameters) + ")");
     }
 }
 
@@ -211,7 +208,7 @@ public static class PhotonNetwork
 /// <summary>
 /// The other clients: Join adds one by name to this client's room (or, when this client is in
 /// none, to a new open room of two), Leave takes it out, each with PUN's callbacks. Sent holds the
-/// RPCs this client sent to the others.
+/// RPCs this client sent to the others, to All or to Others.
 /// </summary>
 public static class PhotonServer
 {

@@ -254,13 +254,21 @@ namespace UnityEngine
             ParameterInfo[] ps = m.GetParameters();
             try
             {
-                object[] values = args.Select((a, i) => a is string s && ps[i].ParameterType != typeof(string)
-                    ? (ps[i].ParameterType.IsEnum ? Enum.Parse(ps[i].ParameterType, s) : Convert.ChangeType(s, ps[i].ParameterType, CultureInfo.InvariantCulture))
-                    : a).ToArray();
+                object[] values = args.Select((a, i) => a is string s && ps[i].ParameterType != typeof(string) ? Parse(s, ps[i].ParameterType) : a).ToArray();
                 m.Invoke(target, values);
             }
             catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
             return true;
+        }
+
+        /// <summary>A typed argument: a number, a flag, an enum value, or a blank asset of that name.</summary>
+        static object Parse(string s, Type type)
+        {
+            if (type.IsEnum) return Enum.Parse(type, s);
+            if (!typeof(Object).IsAssignableFrom(type)) return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+            Object asset = (Object)Activator.CreateInstance(type);
+            asset.name = s;
+            return asset;
         }
     }
 

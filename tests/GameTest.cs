@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
         GameInfo.OfflinePlayers = 2;
         GameInfo.isAgainstBot = false;
         GameInfo.MyPlayerID = 0;
+        PUNMenu.IsInRoom = PUNMenu.IsInLobby = PUNMenu.IsInMaster = false;
         Application.logMessageReceived += Catch;
     }
 
