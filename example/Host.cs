@@ -126,7 +126,8 @@ public static class Host
         foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
             if (l.text != "") s.AppendLine($"  {l.name}: {l.text}");
         foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
-            if (i.enabled && i.sprite != null) s.AppendLine($"  {i.name}: {i.sprite.name}");
+            if (i.enabled && (i.sprite != null || i.color.a < 1f)) s.AppendLine($"  {i.name}: {(i.sprite != null ? i.sprite.name : "image")}{(i.color.a < 1f ? " (faded)" : "")}");
+        // the label that the shop's GUI draws
         if (OpenIABTest.instance)
             s.AppendLine("  shop: " + typeof(OpenIABTest).GetField("_label", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(OpenIABTest.instance));
         foreach (string rpc in PhotonServer.Sent) s.AppendLine("  sent to others: " + rpc);

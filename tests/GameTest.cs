@@ -32,7 +32,7 @@ public abstract class GameTest : IDisposable
         if (type == LogType.Exception) exceptions.Add(condition + "\n" + stackTrace);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Application.logMessageReceived -= Catch;
         Assert.Empty(exceptions);
