@@ -160,9 +160,9 @@ namespace UnityEngine
                 if (!b.started && Runs(b)) { b.started = true; Send(b, "Start"); }
             foreach (MonoBehaviour b in Running())
                 if (b.started && Runs(b)) Send(b, "Update");
-            routines.RemoveAll(r => !r.owner || !r.owner.gameObject.activeInHierarchy);
+            routines.RemoveAll(r => !Alive(r));
             foreach (Routine r in routines.ToArray())
-                if (r.frame < frame && r.due <= now + 1e-6 && r.owner && r.owner.gameObject.activeInHierarchy) Step(r);
+                if (Alive(r) && r.frame < frame && r.due <= now + 1e-6) Step(r);
             if (pendingLevel != null) LoadLevel();
         }
 
@@ -178,13 +178,16 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => b && b.enabled && b.gameObject.activeInHierarchy;
 
+        /// <summary>A coroutine stops with its object, destroyed or deactivated.</summary>
+        static bool Alive(Routine r) => r.owner && r.owner.gameObject.activeInHierarchy;
+
         internal static List<MonoBehaviour> Running() =>
             objects.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(Runs).ToList();
 
         internal static void Wake(MonoBehaviour b)
         {
             if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
-            if (b.enabled && !b.onEnabled && b) { b.onEnabled = true; Send(b, "OnEnable"); }
+            if (b.enabled && !b.onEnabled) { b.onEnabled = true; Send(b, "OnEnable"); }
         }
 
         internal static void Disable(MonoBehaviour b)
@@ -311,7 +314,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) ? (int)v : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) ? (string)v : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
     }
 
