@@ -22,9 +22,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Transform t = (target as GameObject ?? ((Component)target).gameObject).transform;
-            while (t.parent != null) t = t.parent;
-            t.gameObject.kept = true;
+            (target as GameObject ?? ((Component)target).gameObject).transform.root.gameObject.kept = true;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -94,6 +92,7 @@ namespace UnityEngine
             get => parentTransform;
             set { parentTransform?.children.Remove(this); parentTransform = value; value?.children.Add(this); }
         }
+        public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         internal IEnumerable<Transform> Tree() => new[] { this }.Concat(children.SelectMany(c => c.Tree()));
@@ -201,11 +200,7 @@ namespace UnityEngine
             string level = pendingLevel;
             pendingLevel = null;
             foreach (GameObject go in objects.ToArray())
-            {
-                Transform root = go.transform;
-                while (root.parent != null) root = root.parent;
-                if (!root.gameObject.kept) Destroy(go);
-            }
+                if (!go.transform.root.gameObject.kept) Destroy(go);
             Application.loadedLevelName = level;
             SceneBuilder?.Invoke(level);
         }
