@@ -5,6 +5,7 @@
 //   click OBJECT METHOD [ARGS]   a tap on the named object: that method of its component
 //   wait SECONDS         runs frames for that much game time
 //   join NAME / leave NAME       another client's player joins or leaves (Photon stand-in)
+//   prop NAME KEY VALUE  another client sets an integer custom property on a player of the room
 // Every command but set and wait is followed by a second of play; then the screen is printed.
 using System;
 using System.Collections.Generic;
@@ -23,7 +24,7 @@ public static class Host
     static void Main(string[] args)
     {
         Start(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount);
-        Console.WriteLine("commands: set FIELD VALUE | load SCENE | click OBJECT METHOD [ARGS] | wait SECONDS | join NAME | leave NAME");
+        Console.WriteLine("commands: set FIELD VALUE | load SCENE | click OBJECT METHOD [ARGS] | wait SECONDS | join NAME | leave NAME | prop NAME KEY VALUE");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -85,6 +86,9 @@ public static class Host
                 break;
             case "leave":
                 PhotonServer.Leave(w[1]);
+                break;
+            case "prop":
+                if (PhotonServer.SetProperty(w[1], w[2], int.Parse(w[3])) == null) return "no " + w[1] + " in the room";
                 break;
             default:
                 return "unknown command " + w[0];

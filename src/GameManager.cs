@@ -1005,7 +1005,7 @@ public class GameManager : MonoBehaviour {
 			Application.LoadLevel("GameOver");
 		}
 		else {
-			PUNRaceManager.instance.SendGameOver (GameInfo.MyPlayerID);
+			PUNRaceManager.instance.SendGameOver ((int)PhotonNetwork.player.customProperties ["playerid"]);
 		}
 	}
 	

@@ -317,7 +317,8 @@ public class PUNRaceManager : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// winner is a network playerid. If no player carries it, WinnerName is left unchanged.
+    /// winner is a network playerid as the players carry it now: the master renumbers them when one
+    /// leaves. If no player carries it, WinnerName is left unchanged.
     /// </summary>
     public void SendGameOver(int winner)
     {

@@ -207,8 +207,9 @@ public static class PhotonNetwork
 
 /// <summary>
 /// The other clients: Join adds one by name to this client's room (or, when this client is in
-/// none, to a new open room of two), Leave takes it out, each with PUN's callbacks. Sent holds the
-/// RPCs this client sent to the others, to All or to Others.
+/// none, to a new open room of two), Leave takes it out, SetProperty sets a custom property on a
+/// player of this client's room, each with PUN's callbacks. Sent holds the RPCs this client sent
+/// to the others, to All or to Others.
 /// </summary>
 public static class PhotonServer
 {
@@ -227,6 +228,13 @@ public static class PhotonServer
         target.players.Add(joined);
         if (target == PhotonNetwork.room) PhotonNetwork.Queue("OnPhotonPlayerConnected", joined);
         return joined;
+    }
+
+    public static PhotonPlayer SetProperty(string name, object key, object value)
+    {
+        PhotonPlayer target = PhotonNetwork.playerList.FirstOrDefault(p => p.name == name);
+        target?.SetCustomProperties(new Hashtable { { key, value } });
+        return target;
     }
 
     public static void Leave(string name)

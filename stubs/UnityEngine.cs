@@ -93,7 +93,6 @@ namespace UnityEngine
             set { parentTransform?.children.Remove(this); parentTransform = value; value?.children.Add(this); }
         }
         public Transform root => parent == null ? this : parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         internal IEnumerable<Transform> Tree() => new[] { this }.Concat(children.SelectMany(c => c.Tree()));
     }

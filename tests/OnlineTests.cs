@@ -86,6 +86,28 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
+    public void TheJoinerLeftAloneWinsUnderTheMastersNewNumber()
+    {
+        GameInfo.gGameMode = GameInfo.GameMode.PvPMode;
+        Load("Lobby");
+        Host.Wait(1f);
+        PhotonServer.Join("Ann");
+        PUNMenu.GetInstante().TryJoinGame();
+        Host.Wait(0.1f);
+        PhotonServer.SetProperty("Ann", "playerid", 0);
+        PhotonServer.SetProperty(PhotonNetwork.player.name, "playerid", 1);
+        Assert.True(Engine.Send(PUNMenu.GetInstante(), "LoadRace", 0));
+        Host.Wait(1.5f);
+        Assert.Equal("Ann", SeatName(2));
+
+        PhotonServer.Leave("Ann");              // this client, master now, is renumbered to 0
+        Host.Wait(2f);
+        Assert.Equal("GameOver", Application.loadedLevelName);
+        Assert.Equal(GameInfo.GetPlayerName(), GameOverManager.WinnerName);
+        Assert.Equal(300, GameInfo.CoinAmount);
+    }
+
+    [Fact]
     public void ACreateRoomClashRetriesWithOneAppended()
     {
         Random.InitState(9);
