@@ -4,7 +4,8 @@
 //   load SCENE           Application.LoadLevel
 //   click OBJECT METHOD [ARGS]   a tap on the named object: that method of its component
 //   wait SECONDS         runs frames for that much game time
-//   join NAME / leave NAME       another client's player joins or leaves (Photon stand-in)
+//   join NAME [SIZE BET] / leave NAME   another client's player joins (outside a room, in a room
+//                        of its own for SIZE players and that bet) or leaves (Photon stand-in)
 //   prop NAME KEY VALUE  another client sets an integer custom property on a player of the room
 // Every command but set and wait is followed by a second of play; then the screen is printed.
 using System;
@@ -24,7 +25,7 @@ public static class Host
     static void Main(string[] args)
     {
         Start(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount);
-        Console.WriteLine("commands: set FIELD VALUE | load SCENE | click OBJECT METHOD [ARGS] | wait SECONDS | join NAME | leave NAME | prop NAME KEY VALUE");
+        Console.WriteLine("commands: set FIELD VALUE | load SCENE | click OBJECT METHOD [ARGS] | wait SECONDS | join NAME [SIZE BET] | leave NAME | prop NAME KEY VALUE");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -82,7 +83,7 @@ public static class Host
                 if (failed != null) return failed;
                 break;
             case "join":
-                if (PhotonServer.Join(w[1]) == null) return w[1] + " can't join: the room is closed or full";
+                if (PhotonServer.Join(w[1], w.Length > 2 ? int.Parse(w[2]) : 2, w.Length > 3 ? int.Parse(w[3]) : 0) == null) return w[1] + " can't join: the room is closed or full";
                 break;
             case "leave":
                 PhotonServer.Leave(w[1]);

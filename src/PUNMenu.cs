@@ -25,12 +25,13 @@ public class PUNMenu : Photon.PunBehaviour
     static PUNMenu Instant;
     private void Awake()
     {
-        if (Instant == null)
+        if (Instant != null && Instant != this)
         {
-            Instant = this;
+            Destroy(Instant.gameObject);
         }
-        // Only the first instance is stored in Instant, and GetInstante always returns that first
-        // one.
+        Instant = this;
+        // The menu of a lobby loaded again replaces the one kept from before, so only one runs, and
+        // GetInstante returns it.
         DontDestroyOnLoad(Instant);
     }
 
@@ -184,8 +185,8 @@ public class PUNMenu : Photon.PunBehaviour
         }
 
         bool isFound = false;
-        // isFound becomes true once any open room has been tried. An empty or all-closed list
-        // leads to CreateGame.
+        // isFound becomes true once an open room of this mode's size and bet is joined, and the
+        // search stops there. A list without one leads to CreateGame.
         foreach (RoomInfo room in PhotonNetwork.GetRoomList())
         {
             if (Loading.Instance != null)
@@ -193,11 +194,12 @@ public class PUNMenu : Photon.PunBehaviour
                 Loading.Instance.SetState("Searching matching...");
             }
             Debug.Log("Roomname: " + room.name);
-            if (!room.open)
+            if (!room.open || room.MaxPlayers != (GameInfo.gGameMode == GameInfo.GameMode.Player4Mode ? 4 : 2) || !GameInfo.gBetAmount.Equals(room.customProperties["Bet"]))
                 continue;
 
             PhotonNetwork.JoinRoom(room.name);
             isFound = true;
+            break;
         }
 
         if (!isFound)
@@ -225,6 +227,8 @@ public class PUNMenu : Photon.PunBehaviour
         }
         options.MaxPlayers = (byte)maxPlayerNum;
         options.IsOpen = true;
+        // the lobby's room list shows the bet, so a search finds a room of the same bet
+        options.CustomRoomPropertiesForLobby = new string[] { "Bet" };
         RoomName += GameInfo.MyRandomInt(100).ToString();
         PhotonNetwork.CreateRoom(RoomName, options, TypedLobby.Default);
     }
@@ -252,6 +256,8 @@ public class PUNMenu : Photon.PunBehaviour
     public override void OnCreatedRoom()
     {
         IsCreater = true;
+        // The creator is numbered 0 at once: alone in the room, nobody joins to number it.
+        SetCustomProperties(PhotonNetwork.player, 0);
         Debug.Log("created Room + " + PhotonNetwork.room.name);
 
 
@@ -362,14 +368,14 @@ public class PUNMenu : Photon.PunBehaviour
     #region new functions
     /// <summary>
     /// Only the master client starts the match. Closing the room keeps anyone else from joining,
-    /// and the master's own playerid becomes the first turn.
+    /// the master's own playerid becomes the first turn, and its bot flag goes to every client.
     /// </summary>
     public void CallLoadRace()
     {
         if (PhotonNetwork.isMasterClient)
         {
             PhotonNetwork.room.open = false;
-            photonView.RPC("LoadRace", PhotonTargets.All, PhotonNetwork.player.customProperties["playerid"]);
+            photonView.RPC("LoadRace", PhotonTargets.All, PhotonNetwork.player.customProperties["playerid"], GameInfo.isAgainstBot);
         }
     }
 
@@ -377,9 +383,10 @@ public class PUNMenu : Photon.PunBehaviour
     /// Runs on every client. Clearing IsInRoom stops Update from calling CallLoadRace again.
     /// </summary>
     [PunRPC]
-    public void LoadRace(int masterPlayerID)
+    public void LoadRace(int masterPlayerID, bool againstBot)
     {
         GameInfo.roomCreatorPlayerId = masterPlayerID;
+        GameInfo.isAgainstBot = againstBot;
 
         Loading.Instance.SetState("Opponent found, starting the game...");
         StartCoroutine(waitThenLoad(1));

@@ -33,7 +33,9 @@ public class PUNRaceManager : Photon.PunBehaviour
 
         instance = this;
         bLeaved = new bool[4];
-        if(PhotonNetwork.countOfPlayers > 1)
+        // the players of this room, not of the whole application; none outside a room
+        int playerCount = PhotonNetwork.room != null ? PhotonNetwork.room.playerCount : 0;
+        if(playerCount > 1)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -49,7 +51,7 @@ public class PUNRaceManager : Photon.PunBehaviour
 
 
         int i1 = 0;
-        if (PhotonNetwork.countOfPlayers == 1 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
+        if (playerCount == 1 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
         {
             CreateBot();
             foreach (var player in PhotonNetwork.playerList)
@@ -58,7 +60,7 @@ public class PUNRaceManager : Photon.PunBehaviour
             }
         }
 
-        if(PhotonNetwork.countOfPlayers == 1 && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
+        if(playerCount == 1 && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
         {
             Debug.Log("1 against 3 bot");
             CreateBot();
@@ -78,8 +80,8 @@ public class PUNRaceManager : Photon.PunBehaviour
 
 
     /// <summary>
-    /// Counts loaded clients. Once the count reaches the room size, this client sends the first
-    /// turn to the room creator's id.
+    /// Counts loaded clients. Once the count reaches the room size, the master client sends the
+    /// first turn to the room creator's id.
     /// </summary>
     [PunRPC]
     public void ConfirmLoad()
@@ -89,11 +91,11 @@ public class PUNRaceManager : Photon.PunBehaviour
         {
             Debug.Log("LOADED PLAYER IS 1");
         }
-        if(loadedPlayers == 2 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
+        if(loadedPlayers == 2 && PhotonNetwork.isMasterClient && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
         {
             photonView.RPC("StartTurn", PhotonTargets.All, GameInfo.roomCreatorPlayerId);
         }
-        if(loadedPlayers == 4 && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
+        if(loadedPlayers == 4 && PhotonNetwork.isMasterClient && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
         {
             photonView.RPC("StartTurn", PhotonTargets.All, GameInfo.roomCreatorPlayerId);
         }

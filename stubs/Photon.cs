@@ -67,19 +67,32 @@ public class PhotonPlayer
 public class RoomInfo
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+    internal readonly Hashtable properties = new Hashtable();
+    internal string[] lobbyKeys = new string[0];
     public string name { get; internal set; }
     public bool open { get; set; } = true;
     public int MaxPlayers { get; internal set; }
     public int playerCount => players.Count;
+
+    /// <summary>As the lobby lists the room: only the properties it was created to show there.</summary>
+    public Hashtable customProperties
+    {
+        get
+        {
+            Hashtable listed = new Hashtable();
+            foreach (string key in lobbyKeys) if (properties.ContainsKey(key)) listed[key] = properties[key];
+            return listed;
+        }
+    }
 }
 
 public class Room : RoomInfo
 {
-    public Hashtable customProperties { get; } = new Hashtable();
+    public new Hashtable customProperties => properties;
 
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        foreach (KeyValuePair<object, object> p in propertiesToSet) customProperties[p.Key] = p.Value;
+        foreach (KeyValuePair<object, object> p in propertiesToSet) properties[p.Key] = p.Value;
     }
 }
 
@@ -87,6 +100,7 @@ public class RoomOptions
 {
     public byte MaxPlayers;
     public bool IsOpen = true;
+    public string[] CustomRoomPropertiesForLobby;
 }
 
 public class TypedLobby
@@ -122,8 +136,6 @@ public static class PhotonNetwork
     public static PhotonPlayer[] otherPlayers => playerList.Where(p => p != player).ToArray();
     /// <summary>The first player left in the room is its master.</summary>
     public static bool isMasterClient => room != null && room.players[0] == player;
-    /// <summary>The players this client sees: those of its room, else itself once connected.</summary>
-    public static int countOfPlayers => room != null ? room.playerCount : connected ? 1 : 0;
 
     public static void ConnectUsingSettings(string gameVersion)
     {
@@ -142,7 +154,7 @@ public static class PhotonNetwork
             Queue("OnPhotonCreateRoomFailed", (object)new object[] { (short)32766, "A game with the specified id already exist." });
             return;
         }
-        Room created = new Room { name = roomName, MaxPlayers = roomOptions.MaxPlayers, open = roomOptions.IsOpen };
+        Room created = new Room { name = roomName, MaxPlayers = roomOptions.MaxPlayers, open = roomOptions.IsOpen, lobbyKeys = roomOptions.CustomRoomPropertiesForLobby ?? new string[0] };
         rooms.Add(created);
         Enter(created);
         Queue("OnCreatedRoom");
@@ -207,20 +219,21 @@ public static class PhotonNetwork
 
 /// <summary>
 /// The other clients: Join adds one by name to this client's room (or, when this client is in
-/// none, to a new open room of two), Leave takes it out, SetProperty sets a custom property on a
-/// player of this client's room, each with PUN's callbacks. Sent holds the RPCs this client sent
-/// to the others, to All or to Others.
+/// none, to a new open room of maxPlayers with the bet shown in the lobby, as its menu makes one),
+/// Leave takes it out, SetProperty sets a custom property on a player of this client's room, each
+/// with PUN's callbacks. Sent holds the RPCs this client sent to the others, to All or to Others.
 /// </summary>
 public static class PhotonServer
 {
     public static readonly List<string> Sent = new List<string>();
 
-    public static PhotonPlayer Join(string name)
+    public static PhotonPlayer Join(string name, int maxPlayers = 2, int bet = 0)
     {
         Room target = PhotonNetwork.room;
         if (target == null)
         {
-            target = new Room { name = name + "Room", MaxPlayers = 2 };
+            target = new Room { name = name + "Room", MaxPlayers = maxPlayers, lobbyKeys = new[] { "Bet" } };
+            target.SetCustomProperties(new Hashtable { { "Bet", bet } });
             PhotonNetwork.rooms.Add(target);
         }
         if (!target.open || target.playerCount >= target.MaxPlayers) return null;

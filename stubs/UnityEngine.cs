@@ -25,6 +25,9 @@ namespace UnityEngine
             (target as GameObject ?? ((Component)target).gameObject).transform.root.gameObject.kept = true;
         }
 
+        /// <summary>Destroys the object at once (Unity waits for the end of the frame).</summary>
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
+
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
     }
@@ -204,7 +207,7 @@ namespace UnityEngine
             SceneBuilder?.Invoke(level);
         }
 
-        static void Destroy(GameObject go)
+        internal static void Destroy(GameObject go)
         {
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>())
                 if (b.onEnabled) Disable(b);

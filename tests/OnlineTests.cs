@@ -35,6 +35,7 @@ public class OnlineTests : GameTest
         Assert.Equal(100, PhotonNetwork.room.customProperties["Bet"]);
         Assert.Equal("Entered room, Waiting for opponent...", Status);
         Host.Wait(11f);                         // the 5-9 s countdown, then a second
+        Assert.Contains("LoadRace(0, True)", PhotonServer.Sent);   // the creator, alone, is numbered 0
         Assert.Equal("game1on1", Application.loadedLevelName);
         Assert.True(GameInfo.isAgainstBot && GM.players[2].isBot);
         Assert.Equal(GameInfo.GetPlayerName(), SeatName(0));
@@ -44,6 +45,33 @@ public class OnlineTests : GameTest
         PUNMenu.GetInstante().TryJoinGame();
         Host.Wait(0.1f);
         Assert.Equal("offline", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ARoomLeftShortOfFourStartsBotsForEveryClient()
+    {
+        EnterLobby(GameInfo.GameMode.Player4Mode);
+        PhotonServer.Join("Bob");
+        Host.Wait(11f);
+        Assert.Contains("LoadRace(0, True)", PhotonServer.Sent);
+    }
+
+    [Fact]
+    public void TheSearchJoinsOnlyTheFirstOpenRoomOfItsSizeAndBet()
+    {
+        PhotonServer.Join("Bob", 2, 100);
+        PhotonServer.Join("Cy", 4, 50);
+        EnterLobby(GameInfo.GameMode.Player4Mode);      // neither fits: a room of its own
+        string own = PhotonNetwork.room.name;
+        Assert.StartsWith("realLudoroom", own);
+        PhotonServer.Join("Ann");
+        PUNMenu.GetInstante().OnClickBackButton();      // Ann waits on in it
+        Host.Wait(0.1f);
+        PhotonServer.Join("Dee", 4, 100);
+        Load("Lobby");
+        PUNMenu.GetInstante().TryJoinGame();
+        Host.Wait(0.1f);
+        Assert.Equal(own, PhotonNetwork.room.name);
     }
 
     [Fact]
@@ -91,12 +119,12 @@ public class OnlineTests : GameTest
         GameInfo.gGameMode = GameInfo.GameMode.PvPMode;
         Load("Lobby");
         Host.Wait(1f);
-        PhotonServer.Join("Ann");
+        PhotonServer.Join("Ann", 2, 100);
         PUNMenu.GetInstante().TryJoinGame();
         Host.Wait(0.1f);
         PhotonServer.SetProperty("Ann", "playerid", 0);
         PhotonServer.SetProperty(PhotonNetwork.player.name, "playerid", 1);
-        Assert.True(Engine.Send(PUNMenu.GetInstante(), "LoadRace", 0));
+        Assert.True(Engine.Send(PUNMenu.GetInstante(), "LoadRace", 0, false));
         Host.Wait(1.5f);
         Assert.Equal("Ann", SeatName(2));
 
@@ -130,6 +158,12 @@ public class OnlineTests : GameTest
         Host.Wait(0.1f);
         Assert.Null(PhotonNetwork.room);
         Assert.Equal("SelectMode", Application.loadedLevelName);
+
+        Load("Lobby");                          // back again: one menu runs, and counts down anew
+        Assert.Single(Object.FindObjectsOfType<PUNMenu>());
+        PUNMenu.GetInstante().TryJoinGame();
+        Host.Wait(11f);
+        Assert.Equal("game1on1", Application.loadedLevelName);
     }
 
     [Fact]
