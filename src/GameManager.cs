@@ -566,9 +566,9 @@ public class GameManager : MonoBehaviour {
 		// check the range from current to current+step
 		for( int i=1; i<= step; i++)
 		{
-			// A position of 52 or more indexes the home-run lists, so posIndex + step must stay
-			// below GUnitsInfo.Length.
-			int pos = posIndex + i;
+			// On the main track the squares wrap from 51 to 0; on a home run they go on in its own
+			// lists, which end below GUnitsInfo.Length.
+			int pos = posIndex < 52 ? (posIndex + i) % 52 : posIndex + i;
 			// A joint token may land on its final square even if a joint token is there; passing
 			// over any joint token is blocked.
 			if( i == step && unitScript.JointToken > 0)  
@@ -988,7 +988,7 @@ public class GameManager : MonoBehaviour {
 			if (MyPlayerID == 0)
 				GameOverManager.WinnerName = "Player1";
 			else
-				GameOverManager.WinnerName = "Player" + (MyPlayerID + 1);
+				GameOverManager.WinnerName = "Player" + (GameInfo.OfflinePlayers == 2 ? 2 : MyPlayerID + 1);
 			Application.LoadLevel ("GameOver");
 
 		}

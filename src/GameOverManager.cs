@@ -36,13 +36,12 @@ public class GameOverManager : MonoBehaviour {
 				PlayerPrefs.SetInt ("2Wins", ProfileManager._Wins1vs1);
 
 			}
-				// Totals go up only when the local player wins, so TotalPlaying counts wins and
-				// not games played.
-				ProfileManager._totalGameplaying++;
-				PlayerPrefs.SetInt("TotalPlaying", ProfileManager._totalGameplaying);
 				ProfileManager._GamesWon++;
 				PlayerPrefs.SetInt("GameWon", ProfileManager._GamesWon);
 		}
+		// every game over counts as a game played, won or lost
+		ProfileManager._totalGameplaying++;
+		PlayerPrefs.SetInt("TotalPlaying", ProfileManager._totalGameplaying);
 
 		AdsSettings.showInterstitialCombination ();
 	}

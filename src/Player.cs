@@ -135,7 +135,7 @@ public class Player : MonoBehaviour {
 		NeedRemoveSteps = rolledNum; // in "RefreshStep"
 		performedUnit = uid; // in "RefreshStep"
 
-        bool enter = CanEnterHome(uid, stepNum);
+        bool enter = CanEnterHome(uid, rolledNum);
 		MoveUnit (uid, stepNum, enter);
 
 		if (units[uid].JointToken > 0) {
@@ -143,7 +143,7 @@ public class Player : MonoBehaviour {
 
 				if (i != uid) {
 					if (units[i].JointToken == units[uid].JointToken) {
-						MoveUnit(i, stepNum, CanEnterHome(uid, stepNum), true);
+						MoveUnit(i, stepNum, CanEnterHome(uid, rolledNum), true);
 						Debug.Log ("Joint Token moved: " + i + " & " + uid);
 						return;
 					}
@@ -368,7 +368,7 @@ public class Player : MonoBehaviour {
                 autoselect = flashedUnitEnteringHomeList[UnityEngine.Random.Range(0, flashedUnitEnteringHomeList.Count)];
                 autoselect = units[autoselect].uID;
                 Debug.Log("selected unit to enter is : " + units[autoselect].uID);
-                for (int j = 1; j < stepssize; j++) {
+                for (int j = 0; j < stepssize; j++) {
 					Debug.Log("checking stepsize is " + j + ", stepnumber is " + steps[j] + " with " + currentPosOfUnit[autoselect]);
                     if (steps[j] + currentPosOfUnit[autoselect] <= 57)
                     {
@@ -406,7 +406,7 @@ public class Player : MonoBehaviour {
                             {
                                 StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
                                     units[autoselect].uID,
-				                    steps[UnityEngine.Random.Range(0, stepssize - 1)]));
+				                    steps[UnityEngine.Random.Range(0, stepssize)]));
 
                             }
 
@@ -434,7 +434,7 @@ public class Player : MonoBehaviour {
                             {
                                 StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
                                     units[autoselect].uID,
-                                    steps[UnityEngine.Random.Range(0, stepssize - 1)]));
+                                    steps[UnityEngine.Random.Range(0, stepssize)]));
 
                             }
 
@@ -459,7 +459,7 @@ public class Player : MonoBehaviour {
                             {
                                 StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
                                     units[autoselect].uID,
-                                    steps[UnityEngine.Random.Range(0, stepssize - 1)]));
+                                    steps[UnityEngine.Random.Range(0, stepssize)]));
 
                             }
 
@@ -484,7 +484,7 @@ public class Player : MonoBehaviour {
                             {
                                 StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
                                     units[autoselect].uID,
-                                    steps[UnityEngine.Random.Range(0, stepssize - 1)]));
+                                    steps[UnityEngine.Random.Range(0, stepssize)]));
 
                             }
 

@@ -35,6 +35,6 @@ public class PassAndPlayTests : GameTest
         Roll(3);
         Host.Wait(1f);
         Assert.Equal("GameOver", Application.loadedLevelName);
-        Assert.Equal("Player3", GameOverManager.WinnerName);
+        Assert.Equal("Player2", GameOverManager.WinnerName);   // the second of two players
     }
 }

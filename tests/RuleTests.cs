@@ -87,6 +87,30 @@ public class RuleTests : GameTest
         Assert.Equal(new[] { -1, -1, -1, -1 }, Squares(0));
     }
 
+    /// <summary>Seat 0's tokens 0 and 1 as a joint token on that square.</summary>
+    static void Pair(int square)
+    {
+        Place(0, 0, square);
+        Place(0, 1, square);
+        GM.players[0].units[0].JointToken = GM.players[0].units[1].JointToken = square;
+    }
+
+    [Fact]
+    public void MasterPairsBlockWhereTheTrackWrapsAndGoHomeOnHalfARoll()
+    {
+        Start(GameInfo.BetMode.MasterMode);
+        Pair(1);
+        Roll(1);                                // odd: the pair can't move
+        Place(2, 0, 24);                        // track 50
+        Roll(3);                                // over 51 and 0 onto the pair on track 1: blocked
+        Assert.Equal(24, Squares(2)[0]);
+        Pair(49);
+        GM.bCanGoHome[0] = true;                // as after a catch
+        Roll(4);
+        Tap("Token00");                         // half of 4: past 50 into the home run
+        Assert.Equal(new[] { 52, 52 }, Squares(0).Take(2));
+    }
+
     [Fact]
     public void MasterPairsJoinMoveHalfBlockAndSplitOnAStar()
     {
