@@ -397,14 +397,14 @@ public class Player : MonoBehaviour {
                             if (canenterhome)
                             {
                                 Debug.Log("start entering home");
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     autoselect,
 				                    steps[selectedSteptoEnter]));
 
                             }
                             else
                             {
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     units[autoselect].uID,
 				                    steps[UnityEngine.Random.Range(0, stepssize)]));
 
@@ -425,14 +425,14 @@ public class Player : MonoBehaviour {
                             if (canenterhome)
                             {
                                 Debug.Log("start entering home");
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     autoselect,
                                     steps[selectedSteptoEnter]));
 
                             }
                             else
                             {
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     units[autoselect].uID,
                                     steps[UnityEngine.Random.Range(0, stepssize)]));
 
@@ -450,14 +450,14 @@ public class Player : MonoBehaviour {
                             if (canenterhome)
                             {
                                 Debug.Log("start entering home");
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     autoselect,
                                     steps[selectedSteptoEnter]));
 
                             }
                             else
                             {
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     units[autoselect].uID,
                                     steps[UnityEngine.Random.Range(0, stepssize)]));
 
@@ -475,14 +475,14 @@ public class Player : MonoBehaviour {
                             if (canenterhome)
                             {
                                 Debug.Log("start entering home");
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     autoselect,
                                     steps[selectedSteptoEnter]));
 
                             }
                             else
                             {
-                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1, 2),
+                                StartCoroutine(waitThenSelectMultiDice(UnityEngine.Random.Range(1f, 2f),
                                     units[autoselect].uID,
                                     steps[UnityEngine.Random.Range(0, stepssize)]));
 
