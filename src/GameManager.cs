@@ -712,8 +712,8 @@ public class GameManager : MonoBehaviour {
 
 		justKicking = false;
 
-		Debug.Log ("WQEQWEQWE" + GameInfo.MyPlayerID);
-		Debug.Log ("qwiqwiehwqieh" + MyPlayerID);
+		Debug.Log ("network player id: " + GameInfo.MyPlayerID);
+		Debug.Log ("turn of seat: " + MyPlayerID);
 
 		for( int i=0; i< RolledNumbers.Length; i++){		// reset MultiDice value to -1 (null state)
 			RolledNumbers[i] = -1;
@@ -839,7 +839,7 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
-		int tmp = 0;
+		int remaining = 0;
 		// A single pass moves the remaining rolls left into the gap. For example, [-1,5,-1]
 		// becomes [5,-1,-1] and the count becomes 1.
 		for( int i=1; i<RolledSize; i++)
@@ -854,10 +854,10 @@ public class GameManager : MonoBehaviour {
 		for( int i=0; i<RolledSize; i++)
 		{
 			if(RolledNumbers[i] > 0){
-				tmp++;
+				remaining++;
 			}
 		}
-		RolledSize = tmp;
+		RolledSize = remaining;
 
 		PlayerUI [pid].GetComponent<PlayerUI> ().SetUnitImages (RolledNumbers, RolledSize);
 
@@ -1087,7 +1087,7 @@ public class GameManager : MonoBehaviour {
     	// list stays empty.
     	if(!(TextAsset)Resources.Load("BotNames", typeof(TextAsset)))
             {
-            Debug.Log("Names not found! Please add a .txt file named 'RacerNames' with a list of names to /Resources folder.");
+            Debug.Log("Names not found! Please add a .txt file named 'BotNames' with a list of names to /Resources folder.");
             return;
             }
 

@@ -32,9 +32,9 @@ public class HelpManager : MonoBehaviour {
 
 		// Color takes values from 0 to 1, so 255 clamps to full white. Only the alpha differs,
 		// making hidden modes faint.
-		Color bigColor = new Color (255f, 255f, 255f, 0.2f);
-		Color smallColor = new Color (255f, 255f, 255f, 255f);
-		Modes [mode].GetComponent<Image> ().color = visible ? smallColor : bigColor;
+		Color fadedColor = new Color (255f, 255f, 255f, 0.2f);
+		Color shownColor = new Color (255f, 255f, 255f, 255f);
+		Modes [mode].GetComponent<Image> ().color = visible ? shownColor : fadedColor;
 
 	}
 

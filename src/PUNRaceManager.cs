@@ -50,13 +50,12 @@ public class PUNRaceManager : Photon.PunBehaviour
         }
 
 
-        int i1 = 0;
         if (playerCount == 1 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
         {
             CreateBot();
             foreach (var player in PhotonNetwork.playerList)
             {
-                GameManager.Instance.SetPlayerNameInUI(PosPlayer[i1], player.NickName);
+                GameManager.Instance.SetPlayerNameInUI(PosPlayer[GameInfo.MyPlayerID], player.NickName);
             }
         }
 
@@ -66,7 +65,7 @@ public class PUNRaceManager : Photon.PunBehaviour
             CreateBot();
             foreach (var player in PhotonNetwork.playerList)
             {
-                GameManager.Instance.SetPlayerNameInUI(PosPlayer[i1], player.NickName);
+                GameManager.Instance.SetPlayerNameInUI(PosPlayer[GameInfo.MyPlayerID], player.NickName);
             }
         }
 

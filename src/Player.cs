@@ -30,7 +30,7 @@ public class Player : MonoBehaviour {
 		steps = new int[5];
 		stepssize = 0;
 		gameManager = GameObject.Find ("GameManager").GetComponent<GameManager>();
-		Debug.Log("DQWSQWS" + gameManager);
+		Debug.Log("game manager: " + gameManager);
 	}
 
 	void Start() {
@@ -563,24 +563,24 @@ public class Player : MonoBehaviour {
 		units [uid].DisableMessage(); //Disable choosing bubble banner
         Transform[] tr = new Transform[step];
 
-		int debugnum = currentPosOfUnit [uid] + 1;
+		int nextSquare = currentPosOfUnit [uid] + 1;
 
 		for (int i=1; i<=step; i++) {
 			if (enteringHome) {
-				if (debugnum == 51 || debugnum == 52) {
-					debugnum = 52;
+				if (nextSquare == 51 || nextSquare == 52) {
+					nextSquare = 52;
 					units [uid].bEnteringHome = true;
 				}
-                tr[i - 1] = route.positions[debugnum];
-				Debug.Log("unit " + units[uid] + ", debugnum" + debugnum);
+                tr[i - 1] = route.positions[nextSquare];
+				Debug.Log("unit " + units[uid] + ", nextSquare" + nextSquare);
 
-				debugnum++;
+				nextSquare++;
 			} else {
-				if (debugnum >= 52) {
-					debugnum -= 52;
+				if (nextSquare >= 52) {
+					nextSquare -= 52;
 				}
-                tr[i - 1] = route.positions[debugnum];
-				debugnum++;
+                tr[i - 1] = route.positions[nextSquare];
+				nextSquare++;
 			}
 		}
         units [uid].StartMove (tr, jointslave);
