@@ -154,18 +154,16 @@ public class GameManager : MonoBehaviour {
 			
 			
 			//getting bots name from opponent names list
-			string botName = opponentNamesList[randomInt].ToString();
+			string botName = opponentNamesList[randomInt];
 
 			PlayerUI[2].GetComponent<PlayerUI>().SetPlayerName(botName);
 
 			
 
 			// checking to see if bot is bot
-			Collider[] colliders = new Collider[10];
-
 			// Bot tokens get their colliders switched off so the human cannot click them. The bot
 			// moves through its own Player logic, not through clicks.
-			colliders = players[2].GetComponentsInChildren<Collider>();
+			Collider[] colliders = players[2].GetComponentsInChildren<Collider>();
 
 			//goes through all the unit colliders of the player and turns them off
 			//this will make sure the cpu player gets to play against the human player against the odds
@@ -216,7 +214,7 @@ public class GameManager : MonoBehaviour {
 					randomInt = opponentNamesList.Count-1;
 				
 				//getting bots name from opponent names list
-				botNames[i] = opponentNamesList[randomInt].ToString();
+				botNames[i] = opponentNamesList[randomInt];
 				
 				Debug.Log(randomInt);
 				Debug.Log(botNames[i]);
@@ -229,11 +227,7 @@ public class GameManager : MonoBehaviour {
 
 
            	// checking to see if bot is bot
-			Collider[] colliders = new Collider[10]; 
-			
-			Collider[] colliders2 = new Collider[10];
-			Collider[] colliders3 = new Collider[10];
-			colliders = players[1].GetComponentsInChildren<Collider>();
+			Collider[] colliders = players[1].GetComponentsInChildren<Collider>();
 
 			//goes through all the unit colliders of the player and turns them off
 			//this will make sure the cpu player gets to play against the human player against the odds
@@ -242,13 +236,13 @@ public class GameManager : MonoBehaviour {
 				col.enabled = false; //turning off the collider
 			}
 			
-			colliders2 = players[2].GetComponentsInChildren<Collider>();
+			Collider[] colliders2 = players[2].GetComponentsInChildren<Collider>();
 			foreach(Collider col in colliders2)
 			{
 				col.enabled = false; //turning off the collider
 			}
 
-			colliders3 = players[3].GetComponentsInChildren<Collider>();
+			Collider[] colliders3 = players[3].GetComponentsInChildren<Collider>();
 			foreach(Collider col in colliders3)
 			{
 				col.enabled = false; //turning off the collider
@@ -504,7 +498,7 @@ public class GameManager : MonoBehaviour {
 			bCanGoHome [MyPlayerID] = true;
 
 			//initiates the unit variables for the unit being kicked to defaults
-			players [pid].GetComponent<Player> ().units [uid].InitUnit ();
+			players [pid].units [uid].InitUnit ();
 
 			Debug.Log ("kick1");
 
@@ -532,7 +526,7 @@ public class GameManager : MonoBehaviour {
 			Debug.Log ("kick2");
 		} else {
 			bCanGoHome [MyPlayerID] = true;
-			players[pid].GetComponent<Player>().units[uid].InitUnit();
+			players[pid].units[uid].InitUnit();
 			Debug.Log("kick3");
 		}
 	}
@@ -812,7 +806,7 @@ public class GameManager : MonoBehaviour {
 	{
 		// allow the other player tp go home 
 		bCanGoHome [catchpid] = true;
-		players [catchedpid].GetComponent<Player> ().units [uid].InitUnit ();
+		players [catchedpid].units [uid].InitUnit ();
 		
 
 	}
@@ -1085,7 +1079,7 @@ public class GameManager : MonoBehaviour {
     {
     	// The asset is loaded twice, once to check it exists and once to use it. On failure the
     	// list stays empty.
-    	if(!(TextAsset)Resources.Load("BotNames", typeof(TextAsset)))
+    	if(!Resources.Load("BotNames", typeof(TextAsset)))
             {
             Debug.Log("Names not found! Please add a .txt file named 'BotNames' with a list of names to /Resources folder.");
             return;
