@@ -365,7 +365,7 @@ public class PUNMenu : Photon.PunBehaviour
         }
     }
 
-    #region new functions
+    #region starting the match
     /// <summary>
     /// Only the master client starts the match. Closing the room keeps anyone else from joining,
     /// the master's own playerid becomes the first turn, and its bot flag goes to every client.

@@ -246,7 +246,7 @@ public class Player : MonoBehaviour {
 	public void ActionMove(int[] _steps, int _stepSize) {
 		flashedUnitIDList.Clear();
 		flashedUnitEnteringHomeList.Clear();
-		// 1. set steps
+		// set steps
 		stepssize = _stepSize;
 		for (int i=0; i<_stepSize; i++) {
 			steps[i] = _steps[i];
